@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+using MusicBrainz;
+
+namespace iBrainer
+{
+    public class PuidQuery
+    {
+        public event EventHandler<PuidQueryArgs> OnFirstTrackMatch;
+        List<Track> trackList = new List<Track>();
+        private PuidQueryArgs lastEvent;
+        private string lastPuid = "";
+
+        public void GetFirstMatchingTrack(string file, string puid, Genpuid genpuid, string trackID)
+        {
+            TrackQueryParameters p = new TrackQueryParameters();
+            p.Puid = puid;
+
+            PuidQueryArgs result;
+            bool repeatedPuid = false;
+            if (string.Compare(lastPuid, puid, true) == 0)
+            {
+                result = lastEvent;
+                result.Location = file;
+                repeatedPuid = true;
+            }
+            else
+            {
+                ClearTracks();
+                try
+                {
+                    Query<Track> tracks = Track.Query(p);
+                    foreach (Track track in tracks)
+                    {
+                        trackList.Add(track);
+                    }
+                    if (trackList.Count > 0)
+                        result = new PuidQueryArgs(file, trackList[0], genpuid, trackID);
+                    else
+                        throw new MusicBrainzNotFoundException();
+                }
+                catch (MusicBrainzNotFoundException)
+                {
+                    if (genpuid.Track.Title != null)
+                    {
+                        genpuid.Track.Title = SanitizeTitle(genpuid.Track.Title.ToLower(),
+                                                            genpuid.Track.Artist ?? string.Empty);
+                    }
+                    if (genpuid.Track.Artist != null)
+                    {
+                        genpuid.Track.Artist = SanitizeString(genpuid.Track.Artist.ToLower());
+                    }
+                    result = new PuidQueryArgs(file, genpuid, trackID);
+                }
+
+            }
+            lastPuid = puid;
+            lastEvent = result;
+            if (repeatedPuid)
+                Thread.Sleep(100);
+            FirstMatch(result);
+        }
+
+        //Gets rid of the album artist/title on the title field of song.
+        private static string SanitizeTitle(string title, string artist)
+        {
+            string[] titleArray = SanitizeString(title).Split('-');
+            string finalTitle = "";
+            foreach (string substr in titleArray)
+            {
+                if (string.Compare(title, artist, true) != 0)
+                {
+                    finalTitle = substr;
+                }
+            }
+
+            return finalTitle.Trim();
+        }
+
+        public void ClearTracks()
+        {
+            trackList.Clear();
+        }
+
+        public TrackRelease GetOriginalAlbum()
+        {
+            TrackRelease trackRelease;
+            Release release;
+            try
+            {
+                foreach (Track track in trackList)
+                {
+                    release = GetOriginalAlbum(track);
+                    if (release != null)
+                    {
+                        trackRelease = new TrackRelease(track, release);
+                        return trackRelease;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                
+            }
+
+            return null;
+
+        }
+
+        public Release GetOriginalAlbum(Track track)
+        {
+            Release release;
+            
+            foreach (Release r in track.GetReleases())
+            {
+                if (r.GetReleaseType() == ReleaseType.Album ||
+                    r.GetReleaseType() == ReleaseType.Single)
+                {
+                    release = r;
+                    return release;
+                }
+            }
+            return null;
+        }
+
+
+        public TrackRelease GetAnyAlbum()
+        {
+            Release release;
+            TrackRelease trackRelease;
+            try
+            {
+                foreach (Track track in trackList)
+                {
+                    release = GetAnyAlbum(track);
+                    if (release != null && string.Compare(release.GetArtist().GetName(), track.GetArtist().GetName()) == 0)
+                    {
+                        trackRelease = new TrackRelease(track, release);
+                        return trackRelease;
+                    }
+                }
+                foreach (Track track in trackList)
+                {
+                    Release release2 = GetAnyAlbum(track);
+                    if (release2 != null)
+                    {
+                        trackRelease = new TrackRelease(track, release2);
+                        return trackRelease;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                
+            }
+            return null;
+        }
+
+        public Release GetAnyAlbum(Track track)
+        {
+            Release release;
+            
+            foreach (Release r in track.GetReleases())
+            {
+                if (string.Compare(r.GetArtist().GetName(), track.GetArtist().GetName()) == 0)
+                {
+                    release = r;
+                    return release;
+                }
+            }
+            if (track.GetReleases().Count > 0)
+                return track.GetReleases()[0];
+            return null;
+        }
+
+        private static string SanitizeString(string sanitize)
+        {
+            System.Globalization.TextInfo ti = System.Threading.Thread.CurrentThread.CurrentCulture.TextInfo;
+            sanitize = ti.ToTitleCase(sanitize.ToLower());
+            sanitize =
+                Regex.Replace(sanitize,
+                              @"\s*[\[\]<>\-]*\s*(?:http://)?www\..*\.[a-z]{2,}\s*[\[\]<>\-]*\s*",
+                              "", RegexOptions.IgnoreCase);
+            sanitize = Regex.Replace(sanitize, @"\b(\w)'(\w)(\w+)", Evaluator);
+            sanitize = Regex.Replace(sanitize, "_", " ");
+            sanitize = sanitize.Trim();
+
+            return sanitize;
+        }
+        private static string Evaluator(Match match)
+        {
+
+            return (String.Format("{0}'{1}{2}", match.Groups[1].ToString().ToUpper(), match.Groups[2].ToString().ToUpper(), match.Groups[3].ToString().ToLower()));
+
+        }
+
+	    public virtual void FirstMatch(PuidQueryArgs e)
+        {
+            if (OnFirstTrackMatch != null)
+                OnFirstTrackMatch(this, e);
+        }
+    }
+}
