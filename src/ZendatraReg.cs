@@ -126,7 +126,7 @@ namespace iBrainer
             sb.Append(Regex.Replace(name, @"\W", ""));
             sb.Append(Regex.Replace(email, @"\W", ""));
             string result = sb.ToString().ToUpper();
-            return result.Substring(0, 30);
+            return result.Substring(0, Math.Min(30, result.Length));
         }
 
         public static string GetContent(Uri uri)

@@ -77,6 +77,28 @@ namespace iBrainer
         #region Events
 
         /// <summary>
+        /// Loads the options and the PUID database, hooks the player's events and checks the
+        /// track already playing
+        /// </summary>
+        private void frmMain_Load(object sender, EventArgs e)
+        {
+            this.loadOptions();
+            if (File.Exists("Database.dat"))
+            {
+                this.database.Deserialize();
+            }
+
+            this.GenpuidManager.OnGenerate += new EventHandler<GenpuidEventArgs>(this.GenpuidManager_OnGenerate);
+            this.iTunesEvents.OnPlayerPlayEvent += new _IiTunesEvents_OnPlayerPlayEventEventHandler(this.invokeOnPlay);
+            this.iTunesEvents.OnQuittingEvent += new _IiTunesEvents_OnQuittingEventEventHandler(this.iTunesEvents_OnQuittingEvent);
+
+            if (this.iTunesClient.PlayerState == ITPlayerState.ITPlayerStatePlaying)
+            {
+                this.invokeOnPlay(this.iTunesClient.CurrentTrack);
+            }
+        }
+
+        /// <summary>
         /// Hides the form when started minimized
         /// </summary>
         private void frmMain_Shown(object sender, EventArgs e)
@@ -384,12 +406,18 @@ namespace iBrainer
             catch (NullReferenceException)
             {
             }
+            catch (ArgumentException)
+            {
+            }
 
             try
             {
                 Marshal.ReleaseComObject(this.iTunesEvents);
             }
             catch (NullReferenceException)
+            {
+            }
+            catch (ArgumentException)
             {
             }
 
