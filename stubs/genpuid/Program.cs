@@ -46,10 +46,12 @@ namespace genpuid
             XElement known = XDocument.Load(data).Root.Elements("track").FirstOrDefault(t => (string)t.Attribute("puid") == puid);
             if (known != null)
             {
-                track.Add(new XElement("title", (string)known.Attribute("title")),
-                          new XElement("artist", (string)known.Attribute("artist")),
-                          new XElement(Mip + "genre-list", new XElement(Mip + "genre", new XElement("name", (string)known.Attribute("genre")))),
-                          new XElement(Mip + "first-release-date", (string)known.Attribute("year")));
+                // A field MusicDNS lacks is left out.
+                Func<string, string> field = name => (string)known.Attribute(name);
+                track.Add(field("title") == null ? null : new XElement("title", field("title")),
+                          field("artist") == null ? null : new XElement("artist", field("artist")),
+                          field("genre") == null ? null : new XElement(Mip + "genre-list", new XElement(Mip + "genre", new XElement("name", field("genre")))),
+                          field("year") == null ? null : new XElement(Mip + "first-release-date", field("year")));
             }
             Print(track);
         }
