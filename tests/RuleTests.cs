@@ -1,0 +1,86 @@
+using System.Drawing;
+using System.IO;
+using Xunit;
+
+namespace iBrainer.Tests
+{
+    public class RuleTests
+    {
+        [Fact]
+        public void LicenceAnswerIsReadAndDamagedAnswerRefuses()
+        {
+            var valid = ZendatraReg.Load("<zendatra><status>VALID</status><remaining>2</remaining></zendatra>");
+            Assert.Equal("VALID", valid.Status);
+            Assert.Equal(2, valid.Remaining);
+            Assert.Equal("INVALID", ZendatraReg.Load("<zendatra><status>").Status);
+        }
+
+        [Fact]
+        public void AuthorizeRefusesEmptyFieldWithoutAsking()
+        {
+            // No server answers here: asking would throw.
+            Assert.False(ZendatraReg.Authorize("Ann Lee", "", "ABC-123"));
+        }
+
+        [Fact]
+        public void SeedKeepsLettersAndDigitsUpToThirty()
+        {
+            Assert.Equal("ANNLEEANNEXAMPLECOM", ZendatraReg.generateSeed("Ann Lee", "ann@example.com"));
+            Assert.Equal("ANNABELLEMARIALEEANNABELLEMARI", ZendatraReg.generateSeed("Annabelle Maria Lee", "annabelle.maria@example.com"));
+        }
+
+        [Fact]
+        public void DatabaseExportsAndImportsXml()
+        {
+            new Workspace();
+            var database = new IBrainerDatabase();
+            database["1-1-200"] = new Genpuid { Track = new GenTrack { Puid = "p", Title = "One & Only", Date = 2001 } };
+            database.XmlSerialize();
+
+            var imported = new IBrainerDatabase();
+            imported.XmlDeserialize();
+            Assert.Equal("One & Only", imported["1-1-200"].Track.Title);
+            Assert.Equal(2001, imported["1-1-200"].Track.Date);
+        }
+
+        [Fact]
+        public void DamagedDatabaseFileIsDeleted()
+        {
+            new Workspace();
+            File.WriteAllText("Database.dat", "<ArrayOfEntry><Entry>");
+            var database = new IBrainerDatabase();
+            database.Deserialize();
+            Assert.Empty(database);
+            Assert.False(File.Exists("Database.dat"));
+        }
+
+        [Fact]
+        public void ThumbnailKeepsAspectRatio()
+        {
+            var thumbnailer = new Thumbnailer();
+            Assert.Equal(new Size(128, 64), thumbnailer.createThumbnail(new Bitmap(512, 256)).Size);
+            Assert.Equal(new Size(85, 128), thumbnailer.createThumbnail(new Bitmap(200, 300)).Size);
+        }
+
+        [Fact]
+        public void PuidThatIsNoGuidLeavesTrackPending()
+        {
+            var args = new GenpuidEventArgs("one.mp3", "no puid");
+            Assert.Equal("", args.Puid);
+            Assert.Equal("pending", args.Status);
+        }
+
+        [Fact]
+        public void AlbumFallsBackToAnyReleaseWhenNoAlbumOrSingle()
+        {
+            new Workspace();
+            File.WriteAllText("MusicBrainz.xml", "<musicbrainz>" +
+                "<release title='Hits' artist='Various Artists' type='Compilation'><track title='One' artist='Ann' puid='p' /></release>" +
+                "<release title='Live' artist='Ann' type='Live'><track title='One' artist='Ann' puid='p' /></release></musicbrainz>");
+            var query = new PuidQuery();
+            query.GetFirstMatchingTrack("one.mp3", "p", new Genpuid { Track = new GenTrack() }, "1-1-200");
+            Assert.Null(query.GetOriginalAlbum());
+            Assert.Equal("Live", query.GetAnyAlbum().Release.GetTitle());
+        }
+    }
+}
