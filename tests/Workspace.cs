@@ -9,15 +9,13 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Threading;
 using System.Windows.Forms;
-using iBrainer.Properties;
 using Xunit;
 
 namespace iBrainer.Tests
 {
     /// <summary>
-    /// A fresh working folder with a library of three tracks:
-    /// track 1 has artwork and tags that differ from MusicBrainz, track 2 only MusicDNS knows and
-    /// track 3's file can't be read. Message boxes are answered and their texts kept. Mono's
+    /// A fresh working folder with a library of three tracks: track 1 has artwork and tags that
+    /// differ from MusicBrainz, track 2 only MusicDNS knows and track 3's file can't be read. Message boxes are answered and their texts kept. Mono's
     /// Windows Forms doesn't outlive windows that worker threads used, so the test command runs
     /// each test in a process of its own.
     /// </summary>
@@ -47,7 +45,16 @@ namespace iBrainer.Tests
             File.WriteAllText("MusicDNS.xml", "<musicdns>" +
                 "<track puid='" + Puid("one.mp3") + "' title='One Song' artist='Some Body' genre='Rock' year='2001' />" +
                 "<track puid='" + Puid("two.mp3") + "' title='www.songs.example - two_tunes' artist='the_band www.free.example' genre='Jazz' year='1987' /></musicdns>");
-            answer = Answer(Messages);
+            answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    Messages.Add((string)Field(box, "msgbox_text"));
+                    box.Close();
+                }
+            };
+            answer.Start();
         }
 
         /// <summary>
@@ -74,24 +81,6 @@ namespace iBrainer.Tests
                 "<track " + trackOneTags + " duration='200' location='one.mp3' artwork='cover.jpg' />" +
                 "<track name='two' duration='180' location='two.mp3' />" +
                 "<track name='three' duration='100' location='missing.mp3' /></library>");
-        }
-
-        /// <summary>
-        /// Answers the message boxes that the current thread shows, keeping their texts.
-        /// </summary>
-        public static System.Windows.Forms.Timer Answer(List<string> messages)
-        {
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                {
-                    messages.Add((string)Field(box, "msgbox_text"));
-                    box.Close();
-                }
-            };
-            timer.Start();
-            return timer;
         }
 
         public static string Puid(string file)
