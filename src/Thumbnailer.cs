@@ -80,9 +80,7 @@ namespace iBrainer
                 newWidth = System.Convert.ToInt32(origImage.Width * percent);
             }
 
-            // Uses the source pixel format, so a format that Graphics.FromImage cannot draw on
-            // will throw here.
-            Image thumbnail = new System.Drawing.Bitmap(newWidth, newHeight, origImage.PixelFormat);
+            Image thumbnail = new System.Drawing.Bitmap(newWidth, newHeight);
             Graphics g = Graphics.FromImage(thumbnail);
             g.CompositingQuality = CompositingQuality.HighQuality;
             g.SmoothingMode = SmoothingMode.HighQuality;

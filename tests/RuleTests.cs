@@ -60,6 +60,7 @@ namespace iBrainer.Tests
             var thumbnailer = new Thumbnailer();
             Assert.Equal(new Size(128, 64), thumbnailer.createThumbnail(new Bitmap(512, 256)).Size);
             Assert.Equal(new Size(85, 128), thumbnailer.createThumbnail(new Bitmap(200, 300)).Size);
+            Assert.Equal(new Size(128, 85), thumbnailer.createThumbnail(new Bitmap(300, 200, System.Drawing.Imaging.PixelFormat.Format8bppIndexed)).Size);
         }
 
         [Fact]
