@@ -1061,17 +1061,27 @@ namespace iBrainer
                     this.syncToolStripMenuItem_Click(null, null);
                     logger.Debug("Auto-synced");
                     // The balloon timeout is 2500 ms.
-                    this.notify.ShowBalloonTip(2500,
-                         this.StringManager.GetString("Title", this.CultureInfo),
-                         this.StringManager.GetString("AutoSync", this.CultureInfo),
-                         ToolTipIcon.Info);
+                    this.Invoke(new EventHandler(
+                        (e, v) =>
+                        {
+                            this.notify.ShowBalloonTip(2500,
+                                 this.StringManager.GetString("Title", this.CultureInfo),
+                                 this.StringManager.GetString("AutoSync", this.CultureInfo),
+                                 ToolTipIcon.Info);
+                        }
+                        ));
                 }
                 else
                 {
-                    this.notify.ShowBalloonTip(2500,
-                         this.StringManager.GetString("Title", this.CultureInfo),
-                         this.StringManager.GetString("NeedSync", this.CultureInfo),
-                         ToolTipIcon.Info);
+                    this.Invoke(new EventHandler(
+                        (e, v) =>
+                        {
+                            this.notify.ShowBalloonTip(2500,
+                                 this.StringManager.GetString("Title", this.CultureInfo),
+                                 this.StringManager.GetString("NeedSync", this.CultureInfo),
+                                 ToolTipIcon.Info);
+                        }
+                        ));
                 }
             }
             else

@@ -84,6 +84,21 @@ namespace iBrainer.Tests
         }
 
         [Fact]
+        public void NeedSyncBalloonOnWindowThreadSyncsWhenClicked()
+        {
+            new Workspace();
+            var form = OpenMain("one song", Strings.NeedSyncGUI);
+            Form balloon = null;
+            PumpUntil(() => (balloon = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == Strings.NeedSync)) != null);
+            Assert.False(balloon.InvokeRequired);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(balloon, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+            WaitFor(form, "One Song", Strings.FullMatch);
+            Assert.Equal("One Song|Some Body|First Album|3", string.Join("|", new[] { "name", "artist", "album", "trackNumber" }
+                .Select(a => (string)XDocument.Load("Library.xml").Root.Element("track").Attribute(a))));
+        }
+
+        [Fact]
         public void AutoSyncWritesTagsAndMovesToNextTrack()
         {
             new Workspace();
@@ -95,6 +110,8 @@ namespace iBrainer.Tests
             ((ToolStripMenuItem)Field(form, "changeTrackAfterSyncToolStripMenuItem")).Checked = false;
             WaitFor(form, "Two Tunes", Strings.FullMatch);
             PumpUntil(() => Application.OpenForms.Cast<Form>().Any(f => f.Text == Strings.AutoSync));
+            // The balloon closes by itself, on the window's thread.
+            PumpUntil(() => !Application.OpenForms.Cast<Form>().Any(f => f.Text == Strings.AutoSync));
             Assert.Equal("One Song", (string)XDocument.Load("Library.xml").Root.Element("track").Attribute("name"));
         }
 

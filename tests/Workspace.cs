@@ -15,9 +15,9 @@ namespace iBrainer.Tests
 {
     /// <summary>
     /// A fresh working folder with a library of three tracks: track 1 has artwork and tags that
-    /// differ from MusicBrainz, track 2 only MusicDNS knows and track 3's file can't be read. Message boxes are answered and their texts kept. Mono's
-    /// Windows Forms doesn't outlive windows that worker threads used, so the test command runs
-    /// each test in a process of its own.
+    /// differ from MusicBrainz, track 2 only MusicDNS knows and track 3's file can't be read. Message boxes are answered and their texts kept. A process
+    /// reads its user settings from one home, so the test command runs each test in a process of its
+    /// own.
     /// </summary>
     public class Workspace
     {

@@ -3,7 +3,9 @@
 // folder): <library><track name="" artist="" albumArtist="" album="" genre="" year="" trackNumber=""
 // duration="" location="" artwork="" /></library>, paths relative to that file. Every
 // iTunesAppClass shares one player, which plays track 1 at start; tag setters save the file at
-// once. Lines "play N" and "quit" on standard input raise the play and quitting events.
+// once. Lines "play N" and "quit" on standard input raise the play and quitting events. As COM does
+// for an STA program, every event is posted to the SynchronizationContext that was current when its
+// handler was added, that is to the message loop of the thread that added it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -105,13 +107,13 @@ namespace iTunesLib
 
         public event _IiTunesEvents_OnPlayerPlayEventEventHandler OnPlayerPlayEvent
         {
-            add { player.OnPlay += value; }
+            add { player.OnPlay += value; player.Context = SynchronizationContext.Current ?? new SynchronizationContext(); }
             remove { player.OnPlay -= value; }
         }
 
         public event _IiTunesEvents_OnQuittingEventEventHandler OnQuittingEvent
         {
-            add { player.OnQuit += value; }
+            add { player.OnQuit += value; player.Context = SynchronizationContext.Current ?? new SynchronizationContext(); }
             remove { player.OnQuit -= value; }
         }
 
@@ -129,9 +131,10 @@ namespace iTunesLib
                 {
                     shared.Play(int.Parse(words[1]) - 1);
                 }
-                else if (words[0] == "quit" && shared.OnQuit != null)
+                else if (words[0] == "quit")
                 {
-                    shared.OnQuit();
+                    Player player = shared;
+                    player.Raise(() => { if (player.OnQuit != null) player.OnQuit(); });
                 }
             }
         }
@@ -145,6 +148,7 @@ namespace iTunesLib
         internal int Current;
         internal _IiTunesEvents_OnPlayerPlayEventEventHandler OnPlay;
         internal _IiTunesEvents_OnQuittingEventEventHandler OnQuit;
+        internal SynchronizationContext Context = new SynchronizationContext();
 
         internal Player(string path)
         {
@@ -154,13 +158,21 @@ namespace iTunesLib
         }
 
         /// <summary>
-        /// Plays the track at the index and raises the play event on another thread.
+        /// Plays the track at the index and raises the play event.
         /// </summary>
         internal void Play(int index)
         {
             Current = index;
             Track track = Tracks[index];
-            new Thread(() => { if (OnPlay != null) OnPlay(track); }).Start();
+            Raise(() => { if (OnPlay != null) OnPlay(track); });
+        }
+
+        /// <summary>
+        /// Posts an event to the handlers' thread, where its message loop delivers it later.
+        /// </summary>
+        internal void Raise(Action raise)
+        {
+            Context.Post(state => raise(), null);
         }
 
         internal string FullPath(string path)
