@@ -711,6 +711,13 @@ namespace iBrainer
         /// </summary>
         private void clearBrainzValues(bool message)
         {
+            if (this.InvokeRequired)
+            {
+                // Invalidate and DoEvents below touch the window, so they run on its thread.
+                this.Invoke(new EventHandler((e, v) => this.clearBrainzValues(message)));
+                return;
+            }
+
             if (message)
             {
                 // Passing true also hides the result message.
@@ -738,6 +745,13 @@ namespace iBrainer
         /// </summary>
         private void invokeOnPlay(object iTrack)
         {
+            if (this.InvokeRequired)
+            {
+                // Invalidate and DoEvents below touch the window, so they run on its thread.
+                this.Invoke(new EventHandler((e, v) => this.invokeOnPlay(iTrack)));
+                return;
+            }
+
             this.Invoke(new EventHandler(
                 (e, v) =>
                     {
@@ -842,6 +856,13 @@ namespace iBrainer
         /// </summary>
         private void writeMessage(bool success, string message)
         {
+            if (this.InvokeRequired)
+            {
+                // Invalidate and DoEvents below touch the window, so they run on its thread.
+                this.Invoke(new EventHandler((e, v) => this.writeMessage(success, message)));
+                return;
+            }
+
             if (success)
             {
                 this.lblResult.Image = new System.Drawing.Bitmap(
@@ -876,6 +897,13 @@ namespace iBrainer
         {
             try
             {
+                if (this.InvokeRequired)
+                {
+                    // Invalidate and DoEvents below touch the window, so they run on its thread.
+                    this.Invoke(new EventHandler((e, v) => this.SetLabelText(label, text)));
+                    return;
+                }
+
                 this.Invoke(new EventHandler(
                     (e, v) => label.Text = text));
 
