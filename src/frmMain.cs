@@ -92,9 +92,11 @@ namespace iBrainer
             this.iTunesEvents.OnPlayerPlayEvent += new _IiTunesEvents_OnPlayerPlayEventEventHandler(this.invokeOnPlay);
             this.iTunesEvents.OnQuittingEvent += new _IiTunesEvents_OnQuittingEventEventHandler(this.iTunesEvents_OnQuittingEvent);
 
+            // Under Mono the window learns its thread only after Load, and until then InvokeRequired
+            // is false on every thread: the check starts from the message loop, once Load is done.
             if (this.iTunesClient.PlayerState == ITPlayerState.ITPlayerStatePlaying)
             {
-                this.invokeOnPlay(this.iTunesClient.CurrentTrack);
+                this.BeginInvoke(new EventHandler((s, v) => this.invokeOnPlay(this.iTunesClient.CurrentTrack)));
             }
         }
 

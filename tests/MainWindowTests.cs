@@ -58,6 +58,8 @@ namespace iBrainer.Tests
 
             var form = OpenMain("One Song", Strings.FullMatch);
             Assert.Equal(cached, Text(form, "lblPUID"));
+            // A label made on a worker thread is never painted.
+            Assert.False(((Control)Field(form, "lblResult")).InvokeRequired);
         }
 
         [Fact]
