@@ -65,7 +65,14 @@ namespace iBrainer
             genpuid.StartInfo.CreateNoWindow = true;
 			logger.Info(String.Format("Running: genpuid.exe for \"{0}\"", file));
             genpuid.Start();
-            genpuid.PriorityClass = ProcessPriorityClass.AboveNormal;
+            try
+            {
+                genpuid.PriorityClass = ProcessPriorityClass.AboveNormal;
+            }
+            catch (InvalidOperationException)
+            {
+                // genpuid has already exited
+            }
             Genpuid results;
             string tmpXML = genpuid.StandardOutput.ReadToEnd();
             genpuid.WaitForExit();
@@ -84,6 +91,9 @@ namespace iBrainer
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(Genpuid));
                     results = (Genpuid)serializer.Deserialize(new StringReader(tmpXML));
+                    // Output without a track is a bad file, as output that is no genpuid XML is.
+                    if (results.Track == null)
+                        throw new InvalidOperationException();
                     if (results.Track.Artist != null)
                     {
                         results.Track.Artist = UTF8Encoding.UTF8.GetString(genpuid.StandardOutput.CurrentEncoding.GetBytes(results.Track.Artist));
@@ -109,6 +119,7 @@ namespace iBrainer
                     Generate(e);
                 }
             }
+            genpuid.Dispose();
         }
 
         private static void Init()
