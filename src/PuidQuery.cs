@@ -23,8 +23,7 @@ namespace iBrainer
             bool repeatedPuid = false;
             if (string.Compare(lastPuid, puid, true) == 0)
             {
-                result = lastEvent;
-                result.Location = file;
+                result = new PuidQueryArgs(file, lastEvent.Track, lastEvent.Genpuid, trackID);
                 repeatedPuid = true;
             }
             else
@@ -71,7 +70,7 @@ namespace iBrainer
             string finalTitle = "";
             foreach (string substr in titleArray)
             {
-                if (string.Compare(title, artist, true) != 0)
+                if (string.Compare(substr.Trim(), artist, true) != 0)
                 {
                     finalTitle = substr;
                 }

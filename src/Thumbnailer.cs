@@ -87,6 +87,7 @@ namespace iBrainer
             g.InterpolationMode = InterpolationMode.HighQualityBicubic;
             Rectangle rectangle = new Rectangle(0, 0, newWidth, newHeight);
             g.DrawImage(origImage, rectangle);
+            g.Dispose();
             return thumbnail;
         }
 
