@@ -137,12 +137,12 @@ namespace iBrainer
             }
 
             var currTrack = GetCurrTrack();
-            // A result for a track that is no longer playing is dropped; the lock must be released
-            // on this path too.
-            if (!e.TrackID.Equals(generateDatabaseKey(currTrack)))
+            // A result for a track that is no longer playing, or for a player that has gone, is
+            // dropped; the lock must be released on this path too.
+            if (currTrack == null || !e.TrackID.Equals(generateDatabaseKey(currTrack)))
             {
                 Monitor.Exit(this._onlyOne);
-                logger.Warn(string.Format("Location mismatch: {0} vs {1}", e.Location, currTrack.Location));
+                logger.Warn(string.Format("Location mismatch: {0} vs {1}", e.Location, currTrack == null ? null : currTrack.Location));
                 return;
             }
 
@@ -259,6 +259,11 @@ namespace iBrainer
                     currTrack.Location,
                     generateDatabaseKey(currTrack)));
             }
+            else
+            {
+                // A track that is no file or CD track, such as a stream, has nothing to check.
+                return;
+            }
 
             // A cached PUID skips fingerprinting and goes straight to the database query on a
             // background thread.
@@ -362,8 +367,9 @@ namespace iBrainer
             }
 
             var currTrack = this.GetCurrTrack();
-            // Only the track still playing goes on to the database query.
-            if (!e.TrackID.Equals(generateDatabaseKey(currTrack)))
+            // Only the track still playing goes on to the database query, and none once the player
+            // has gone.
+            if (currTrack == null || !e.TrackID.Equals(generateDatabaseKey(currTrack)))
             {
                 return;
             }
@@ -865,6 +871,12 @@ namespace iBrainer
                 return;
             }
 
+            // The earlier status image is released before a new one replaces it.
+            if (this.lblResult.Image != null)
+            {
+                this.lblResult.Image.Dispose();
+            }
+
             if (success)
             {
                 this.lblResult.Image = new System.Drawing.Bitmap(
@@ -928,6 +940,12 @@ namespace iBrainer
             string genreName, int year, string trackID)
         {
             var currTrack = GetCurrTrack();
+            // No track is left to compare once the player has gone.
+            if (currTrack == null)
+            {
+                return;
+            }
+
             this.clearBrainzValues(true);
 
             this.lastTrackID = generateDatabaseKey(currTrack);
@@ -1134,23 +1152,28 @@ namespace iBrainer
             {
                 try
                 {
-                    // A COMException only retries the read.
+                    // A COMException only retries the read. While there is no current file or CD
+                    // track it waits and reads again until there is one, so the caller blocks
+                    // meanwhile.
                     currTrack = iTunesClient.CurrentTrack as IITFileOrCDTrack;
-                    ok = true;
+                    ok = currTrack != null;
+                    if (!ok)
+                    {
+                        Thread.Sleep(100);
+                    }
                 }
                 catch (COMException)
                 {
                 }
                 catch (Exception)
                 {
-                    // iTunes closed
+                    // iTunes closed: exit is requested and no track is returned
                     Application.Exit();
+                    ok = true;
                 }
             } while (!ok);
 
-            // Never returns null: when there is no current file or CD track it calls itself again
-            // until there is one, so the caller blocks meanwhile.
-            return currTrack ?? GetCurrTrack();
+            return currTrack;
         }
 
         /// <summary>
