@@ -1,8 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using iBrainer.Properties;
@@ -27,6 +29,10 @@ namespace iBrainer.Tests
             new iTunesAppClass().NextTrack();
             WaitFor(form, "two", Strings.NeedSyncGUI);
             Assert.Equal(new Size(128, 128), artwork.Image.Size);
+
+            // A track that is no file or CD track, such as a stream, leaves the window as it was.
+            RaisePlayerEvent("OnPlay", new object());
+            Assert.Equal("two", Text(form, "lblName"));
         }
 
         [Fact]
@@ -201,15 +207,23 @@ namespace iBrainer.Tests
         [Fact]
         public void PlayerQuitSavesOptionsAndDatabase()
         {
-            var work = new Workspace();
-            work.Offline();
-            var form = OpenMain("one song", Strings.NetError);
+            new Workspace();
+            // The player quits while the MusicBrainz query waits for its data.
+            File.Move("MusicBrainz.xml", "MusicBrainz.data");
+            Process.Start("mkfifo", "MusicBrainz.xml").WaitForExit();
+            var form = new frmMain(new string[0]);
+            form.Show();
+            PumpUntil(() => Text(form, "lblBrainz") == Strings.AccessMBrainz);
             Click(form, "genreToolStripMenuItem");
-            var player = typeof(iTunesAppClass).GetField("shared", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            ((Delegate)player.GetType().GetField("OnQuit", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player)).DynamicInvoke();
+            RaisePlayerEvent("OnQuit");
             Settings.Default.Reload();
             Assert.False(Settings.Default.SyncGenre);
             Assert.True(File.Exists("Database.dat"));
+
+            // The check then finds no player, asks to exit and ends, letting go of its lock.
+            Process.Start("sh", "-c 'cat MusicBrainz.data > MusicBrainz.xml'");
+            PumpUntil(() => form.IsDisposed);
+            Assert.True(Monitor.TryEnter(Field(form, "_onlyOne"), 5000));
         }
     }
 }

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace iBrainer.Tests
@@ -69,6 +71,33 @@ namespace iBrainer.Tests
             var args = new GenpuidEventArgs("one.mp3", "no puid");
             Assert.Equal("", args.Puid);
             Assert.Equal("pending", args.Status);
+        }
+
+        [Fact]
+        public void GenpuidOutputWithoutTrackIsBadFile()
+        {
+            new Workspace();
+            var handler = new GenpuidHandler();
+            File.WriteAllText("genpuid.exe", "#!/bin/sh\necho '<genpuid songs=\"0\"></genpuid>'\n");
+            GenpuidEventArgs result = null;
+            handler.OnGenerate += (s, e) => result = e;
+            handler.Start("one.mp3", "1-1-200");
+            Workspace.PumpUntil(() => result != null);
+            Assert.Equal("badfile", result.Status);
+        }
+
+        [Fact]
+        public void RepeatedPuidKeepsEachFilesOwnTrackID()
+        {
+            new Workspace();
+            var query = new PuidQuery();
+            var found = new List<PuidQueryArgs>();
+            query.OnFirstTrackMatch += (s, e) => found.Add(e);
+            var genpuid = new Genpuid { Track = new GenTrack() };
+            query.GetFirstMatchingTrack("one.mp3", Workspace.Puid("one.mp3"), genpuid, "1-1-200");
+            query.GetFirstMatchingTrack("copy.mp3", Workspace.Puid("one.mp3"), genpuid, "4-4-200");
+            Assert.Equal(new[] { "one.mp3 1-1-200", "copy.mp3 4-4-200" }, found.Select(e => e.Location + " " + e.TrackID));
+            Assert.Equal("One Song", found[1].Track.GetTitle());
         }
 
         [Fact]

@@ -170,6 +170,15 @@ namespace iBrainer.Tests
         }
 
         /// <summary>
+        /// Raises the player's play or quitting event on this thread, as its message loop would.
+        /// </summary>
+        public static void RaisePlayerEvent(string name, params object[] args)
+        {
+            var player = typeof(iTunesLib.iTunesAppClass).GetField("shared", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            ((Delegate)player.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player)).DynamicInvoke(args);
+        }
+
+        /// <summary>
         /// Takes MusicDNS away, so a check ends in NetError and shows no balloon; for the tests
         /// that close the main window.
         /// </summary>
