@@ -1,8 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
 
-using Genpuid = iBrainer.Genpuid;
-
 namespace iBrainer
 {
     public class GenpuidEventArgs : EventArgs

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 
-using Entry = iBrainer.Entry;
-
 namespace iBrainer
 {
     public class IBrainerDatabase : Dictionary<string, Genpuid>
