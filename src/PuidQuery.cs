@@ -86,7 +86,6 @@ namespace iBrainer
 
         public TrackRelease GetOriginalAlbum()
         {
-            TrackRelease trackRelease;
             Release release;
             try
             {
@@ -95,8 +94,7 @@ namespace iBrainer
                     release = GetOriginalAlbum(track);
                     if (release != null)
                     {
-                        trackRelease = new TrackRelease(track, release);
-                        return trackRelease;
+                        return new TrackRelease(track, release);
                     }
                 }
             }
@@ -111,15 +109,12 @@ namespace iBrainer
 
         public Release GetOriginalAlbum(Track track)
         {
-            Release release;
-            
             foreach (Release r in track.GetReleases())
             {
                 if (r.GetReleaseType() == ReleaseType.Album ||
                     r.GetReleaseType() == ReleaseType.Single)
                 {
-                    release = r;
-                    return release;
+                    return r;
                 }
             }
             return null;
@@ -129,7 +124,6 @@ namespace iBrainer
         public TrackRelease GetAnyAlbum()
         {
             Release release;
-            TrackRelease trackRelease;
             try
             {
                 foreach (Track track in trackList)
@@ -137,17 +131,15 @@ namespace iBrainer
                     release = GetAnyAlbum(track);
                     if (release != null && string.Compare(release.GetArtist().GetName(), track.GetArtist().GetName()) == 0)
                     {
-                        trackRelease = new TrackRelease(track, release);
-                        return trackRelease;
+                        return new TrackRelease(track, release);
                     }
                 }
                 foreach (Track track in trackList)
                 {
-                    Release release2 = GetAnyAlbum(track);
-                    if (release2 != null)
+                    release = GetAnyAlbum(track);
+                    if (release != null)
                     {
-                        trackRelease = new TrackRelease(track, release2);
-                        return trackRelease;
+                        return new TrackRelease(track, release);
                     }
                 }
             }
@@ -160,14 +152,11 @@ namespace iBrainer
 
         public Release GetAnyAlbum(Track track)
         {
-            Release release;
-            
             foreach (Release r in track.GetReleases())
             {
                 if (string.Compare(r.GetArtist().GetName(), track.GetArtist().GetName()) == 0)
                 {
-                    release = r;
-                    return release;
+                    return r;
                 }
             }
             if (track.GetReleases().Count > 0)
