@@ -81,8 +81,7 @@ namespace iBrainer
 
 			if (tmpXML.Equals("MusicDNS servers cannot be reached right now. ") || tmpXML.Length <= 10)
             {
-                GenpuidEventArgs e2 = new GenpuidEventArgs(file, "", "pending", trackID);
-                Generate(e2);
+                Generate(new GenpuidEventArgs(file, "", "pending", trackID));
             }
             else
             {
@@ -104,19 +103,16 @@ namespace iBrainer
                     }
                     if (results.Track.Status == null)
                     {
-                        GenpuidEventArgs e = new GenpuidEventArgs(file, results.Track.Puid, results, trackID);
-                        Generate(e);
+                        Generate(new GenpuidEventArgs(file, results.Track.Puid, results, trackID));
                     }
                     else
                     {
-                        GenpuidEventArgs e2 = new GenpuidEventArgs(file, "", results.Track.Status, trackID);
-                        Generate(e2);
+                        Generate(new GenpuidEventArgs(file, "", results.Track.Status, trackID));
                     }
                 }
                 catch (InvalidOperationException)
                 {
-                    GenpuidEventArgs e = new GenpuidEventArgs(file, "", "badfile", trackID);
-                    Generate(e);
+                    Generate(new GenpuidEventArgs(file, "", "badfile", trackID));
                 }
             }
             genpuid.Dispose();
